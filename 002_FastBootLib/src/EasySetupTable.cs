@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Gigabyte.EasyTune.Common;
+using Norrano.EasyTune.Common;
 using FastBootLib.BIOS;
 
 namespace FastBootLib

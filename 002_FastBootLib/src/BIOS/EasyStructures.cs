@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace FastBootLib.BIOS
 {
     /// <summary>
@@ -32,6 +35,47 @@ namespace FastBootLib.BIOS
         public int minorVersion;
     }
     #endregion
+
+    public struct EasyValueRange
+    {
+        public UInt64 BaseValue;
+        public UInt64 Increment;
+        public UInt64 MaximumValue;
+        public UInt64 Precision;
+    }
+
+    public struct EasyCurrentValue
+    {
+        public UInt64 DeviceIndex;
+        public UInt64 CurrentValue;
+    }
+
+    #region Easy+ Setup Device Wrapper
+    public struct EASY_SETUP_DEVICE_ATTRIBUTE
+    {
+        public byte cApplicationId;
+        public bool bIndexBaseValue;
+        public bool bAutoOption;
+        public bool bNormalOptionExistence;
+        public bool bSpecialIndexBase33MHZ;
+    }
+
+    public struct EasySetupDeviceDescription
+    {
+        public EASY_SETUP_DEVICE_ATTRIBUTE Attribute;
+        public UInt64 CurrentValue;
+        public UInt64 DefaultValue;
+        public List<EasyValueRange> ValueRanges;
+    }
+    #endregion
+
+    public struct EasyVoltageDeviceDescription
+    {
+    }
+
+    public struct EasyHealthDeviceDescription
+    {
+    }
 
     #region Easy+ Health Device Wrapper
     public enum EASY_HEALTH_DEVICE_TYPE
