@@ -45,6 +45,27 @@ namespace FastBoot
         private TuningConfigDataConverter m_tcdConverter = null;
         #endregion
 
+        #region Firmware option values
+        private enum FastBoot
+        {
+            Disabled = 0,
+            Enabled = 1,
+            UltraFast = 2,
+        }
+
+        private enum ACMode
+        {
+            NormalBoot = 0,
+            FastBoot = 1,
+        }
+
+        private enum EnterBIOS
+        {
+            Disabled = 0,
+            Enabled = 1,
+        }
+        #endregion
+
         #region Properties
         public GuiAccentColors AccentColor { get; set; }
         public AppThemeTypes AppTheme { get; set; }
@@ -632,9 +653,9 @@ namespace FastBoot
         /// </summary>
         private void RetrieveAllData()
         {
-            m_easySetupMgr.GetFastBoot(ref pFastBootSrcData);
-            m_easySetupMgr.GetACMode(ref pACModeSrcData);
-            m_easySetupMgr.GetEnterBIOS(ref pEnterBIOSSrcData);
+            m_easySetupMgr.GetFastBoot(out pFastBootSrcData);
+            m_easySetupMgr.GetACMode(out pACModeSrcData);
+            m_easySetupMgr.GetEnterBIOS(out pEnterBIOSSrcData);
         }
 
         private void UpdateAllData()

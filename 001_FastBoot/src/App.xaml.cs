@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace FastBoot
+{
+    public partial class App : Application
+    {
+    }
+}
