@@ -1,6 +1,7 @@
 // Stand-in for the board firmware's setup interface, which a real board serves through COM.
 // It holds the firmware's setup table in memory for the life of the instance: the three options
-// this program reads and writes, each with its title, default and value range.
+// this program reads and writes, each with its title, default and value range, and one
+// index-based option with an Auto choice, as a board reports beside them.
 using System;
 using System.Collections.Generic;
 
@@ -13,12 +14,15 @@ namespace FastBootLib.BIOS
             CreateOption(22, 2),    // Fast Boot: Disabled, Enabled, Ultra Fast
             CreateOption(23, 1),    // Next boot after AC power loss: Normal Boot, Fast Boot
             CreateOption(24, 1),    // Enter BIOS setup on the next boot: Disabled, Enabled
+            CreateOption(2, 8, true),   // CPU ratio: Auto, then indices
         };
 
-        private static EasySetupDeviceDescription CreateOption(byte applicationId, UInt64 maximumValue)
+        private static EasySetupDeviceDescription CreateOption(byte applicationId, UInt64 maximumValue, bool autoIndex = false)
         {
             EasySetupDeviceDescription description = new EasySetupDeviceDescription();
             description.Attribute.cApplicationId = applicationId;
+            description.Attribute.bIndexBaseValue = autoIndex;
+            description.Attribute.bAutoOption = autoIndex;
             description.ValueRanges = new List<EasyValueRange>();
             description.ValueRanges.Add(new EasyValueRange { BaseValue = 0, Increment = 1, MaximumValue = maximumValue, Precision = 1 });
             return description;

@@ -131,6 +131,10 @@ namespace FastBoot
             catch (Exception e)
             {
                 DebugConsole.WriteLine(e, System.Diagnostics.EventLogEntryType.Error);
+
+                // The records do not hold the firmware's values, so none of them may be written.
+                _btnSaveButton.IsEnabled = false;
+                _btnEnterBIOSButton.IsEnabled = false;
             }
         }
 
@@ -226,7 +230,7 @@ namespace FastBoot
                 /// Default is blue
                 default:
                     icoUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/app.ico", UriKind.RelativeOrAbsolute);
-                    imageUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/app.ico", UriKind.RelativeOrAbsolute);
+                    imageUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/MainFrame.jpg", UriKind.RelativeOrAbsolute);
                     break;
             }
 
@@ -472,7 +476,7 @@ namespace FastBoot
                 /// Default is blue
                 default:
                     icoUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/app.ico", UriKind.RelativeOrAbsolute);
-                    imageUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/app.ico", UriKind.RelativeOrAbsolute);
+                    imageUri = new Uri(@"pack://application:,,,/FastBoot;component/Images/Blue/MainFrame.jpg", UriKind.RelativeOrAbsolute);
                     break;
             }
 

@@ -409,12 +409,12 @@ namespace FastBootLib
                                 current_value = Info.CurrentValue;
 
                                 // UI indices 0 and 1 are left unshifted, and higher indices are
-                                // shifted past the auto/normal choices. This mirrors the read-side
-                                // offset.
+                                // shifted back past the auto/normal choices. This undoes the
+                                // read-side offset.
                                 if (current_value >= 2)
                                 {
-                                    if (desc.Attribute.bAutoOption) { current_value += 1; }
-                                    if (desc.Attribute.bNormalOptionExistence) { current_value += 1; }
+                                    if (desc.Attribute.bAutoOption) { current_value -= 1; }
+                                    if (desc.Attribute.bNormalOptionExistence) { current_value -= 1; }
                                 }
 
                                 // Clock values above 8000 are absolute and are stored relative to

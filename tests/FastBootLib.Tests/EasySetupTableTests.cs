@@ -105,11 +105,29 @@ namespace FastBootLib.Tests
         {
             public TuningConfigData Retrieve(EasySetupDeviceDescription description)
             {
-                m_easySetupMgr = new EasySetupComWrapper();
+                if (m_easySetupMgr == null) { m_easySetupMgr = new EasySetupComWrapper(); }
                 TuningConfigData data = new TuningConfigData();
                 RetrieveConfiguration(ref description, ref data);
                 return data;
             }
+
+            public TuningConfigData ReadBack(byte applicationId)
+            {
+                List<EasySetupDeviceDescription> firmware = new List<EasySetupDeviceDescription>();
+                m_easySetupMgr.GetCurrentValue(ref firmware);
+                return Retrieve(firmware.Find(d => d.Attribute.cApplicationId == applicationId));
+            }
+        }
+
+        [Fact]
+        public void IndexBasedValueReadsBackAsWritten()
+        {
+            ConfigurationReader table = new ConfigurationReader();
+            List<SaveTunningConfigData> save = new List<SaveTunningConfigData> { new SaveTunningConfigData { ApplicationId = 2, CurrentValue = 3 } };
+
+            table.SetData(EasySetupControlTypes.FastBoot, ref save);
+
+            Assert.Equal(3u, table.ReadBack(2).CurrentValue);
         }
 
         [Fact]
