@@ -221,10 +221,10 @@ namespace FastBootLib
                 return;
             }
 
-            List<SaveTunningConfigData> fastBootConfigDatas = new List<SaveTunningConfigData>();
-            fastBootConfigDatas.Add(pSaveTunningConfigData);
+            List<SaveTunningConfigData> acModeConfigDatas = new List<SaveTunningConfigData>();
+            acModeConfigDatas.Add(pSaveTunningConfigData);
 
-            UpdateSettingData(ref fastBootConfigDatas);
+            UpdateSettingData(ref acModeConfigDatas);
         }
 
         /// <summary>
@@ -267,10 +267,10 @@ namespace FastBootLib
                 return;
             }
 
-            List<SaveTunningConfigData> fastBootConfigDatas = new List<SaveTunningConfigData>();
-            fastBootConfigDatas.Add(pSaveTunningConfigData);
+            List<SaveTunningConfigData> enterBIOSConfigDatas = new List<SaveTunningConfigData>();
+            enterBIOSConfigDatas.Add(pSaveTunningConfigData);
 
-            UpdateSettingData(ref fastBootConfigDatas);
+            UpdateSettingData(ref enterBIOSConfigDatas);
         }
 
         /// <summary>
@@ -554,10 +554,7 @@ namespace FastBootLib
             }
         }
 
-        /// <summary>
-        /// Despite its name, this adds the enter-setup entry.
-        /// </summary>
-        private void RetrieveCPBStatusData(ref List<TuningConfigData> pTunningConfigDatas)
+        private void RetrieveEnterBIOSData(ref List<TuningConfigData> pTunningConfigDatas)
         {
             TuningConfigData pEnterBIOSConfigData = null;
             RetrieveEnterBIOSData(out pEnterBIOSConfigData);
