@@ -238,20 +238,20 @@ namespace FastBoot
             _headerLogoImage.Source = System.Windows.Media.Imaging.BitmapFrame.Create(imageUri);
         }
 
-        private void HandleLanguageChnaged4DisplayFeatureFrame()
+        private void HandleLanguageChanged4DisplayFeatureFrame()
         {
             MultiLanguagePath cpMgr = new MultiLanguagePath();
-            string strLAn;
+            string strLan;
 
-            m_cultureMgr.GetLanguage(out strLAn);
+            m_cultureMgr.GetLanguage(out strLan);
 
-            if (string.IsNullOrEmpty(strLAn) == true)
+            if (string.IsNullOrEmpty(strLan) == true)
                 return;
 
-            HandleLanguageChnaged4DisplayFeatureFrame(strLAn);
+            HandleLanguageChanged4DisplayFeatureFrame(strLan);
         }
 
-        private void HandleLanguageChnaged4DisplayFeatureFrame(string languageAbbreviation)
+        private void HandleLanguageChanged4DisplayFeatureFrame(string languageAbbreviation)
         {
             if (string.IsNullOrEmpty(languageAbbreviation) == true)
                 return;
@@ -431,9 +431,7 @@ namespace FastBoot
 
                 // When the matched accent has the same name as the recorded colour, nothing is
                 // changed and the timing is not logged.
-                string __accColor = this.AccentColor.ToString();
-                string __accName = ac_getAccent.Name;
-                if (String.Compare(__accColor, __accName, true) == 0)
+                if (String.Compare(this.AccentColor.ToString(), ac_getAccent.Name, true) == 0)
                     return;
 
 
@@ -630,19 +628,19 @@ namespace FastBoot
         {
             try
             {
-                Action fn_HandleLanguageChnaged4DisplayFeatureFrame = () =>
+                Action fn_HandleLanguageChanged4DisplayFeatureFrame = () =>
                 {
                     /// Setup the text for UI
                     LoadLanguageResource();
 
                     /// Handle the display feature frame language resource
-                    HandleLanguageChnaged4DisplayFeatureFrame();
+                    HandleLanguageChanged4DisplayFeatureFrame();
                 };
 
                 /// Not main thread, refer to http://www.codeproject.com/Articles/152137/Multi-Threaded-UI-with-WPF
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
                                 System.Windows.Threading.DispatcherPriority.Normal,
-                                fn_HandleLanguageChnaged4DisplayFeatureFrame);
+                                fn_HandleLanguageChanged4DisplayFeatureFrame);
             }
             catch (Exception ex)
             {
